@@ -40,7 +40,7 @@ public class MainMenuScriptNew : MonoBehaviour {
 	public void FreeModeButtonClicked()
 	{
 		PlayerPrefs.SetInt ("ModeSelection", 0);
-		Application.LoadLevel ("Evnironment Selection");
+		Application.LoadLevel ("Environment Selection");
 	}
 
 	public void PlayButtonClicked()

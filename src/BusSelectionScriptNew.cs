@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BusSelectionScriptNew : MonoBehaviour
+{
+	public int totalLevels;
+
+	public void UnLockEveryThing()
+	{
+		PlayerPrefs.SetInt ("totalLevels", totalLevels);
+	}
+}
