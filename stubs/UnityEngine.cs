@@ -129,7 +129,7 @@ namespace UnityEngine
 			Time.time = 0;
 		}
 
-		static bool Running(MonoBehaviour s) => s.enabled && objects.Contains(s.gameObject) && s.gameObject.activeInHierarchy;
+		static bool Running(MonoBehaviour s) => s.enabled && s.gameObject && s.gameObject.activeInHierarchy;
 
 		// One frame: Start once, then Update, on the active scripts; then the invokes due on scaled time.
 		public static void Frame(float seconds)
@@ -148,15 +148,17 @@ namespace UnityEngine
 					s.Call("Update");
 			foreach (var i in invokes.ToArray())
 			{
-				if (i.due > Time.time || !objects.Contains(i.script.gameObject))
-					continue;
-				if (i.repeat > 0)
-					i.due += i.repeat;
-				else
+				if (!i.script.gameObject)
 					invokes.Remove(i);
-				i.script.Call(i.method);
+				else if (i.due <= Time.time)
+				{
+					if (i.repeat > 0)
+						i.due += i.repeat;
+					else
+						invokes.Remove(i);
+					i.script.Call(i.method);
+				}
 			}
-			invokes.RemoveAll(i => !objects.Contains(i.script.gameObject));
 		}
 	}
 
