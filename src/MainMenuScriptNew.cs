@@ -101,6 +101,7 @@ public class MainMenuScriptNew : MonoBehaviour {
 	
 	public void ShowExitDialog()
 	{
+		CancelInvoke ("exit");
 		if (Advertisement.IsReady()) 
 		{
 			Advertisement.Show ();

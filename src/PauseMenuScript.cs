@@ -36,6 +36,7 @@ public class PauseMenuScript : MonoBehaviour
 			anim.GetComponent<Animator>().SetBool("Show",true);
 		}
 
+		CancelInvoke ("dia");
 		Invoke ("time", 0.7f);
 	}
 
@@ -46,6 +47,7 @@ public class PauseMenuScript : MonoBehaviour
 
 	public void HidePauseDialog()
 	{
+		CancelInvoke ("time");
 		Time.timeScale=1;
 		foreach (GameObject anim in pauseanim) 
 		{

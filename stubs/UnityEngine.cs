@@ -111,6 +111,8 @@ namespace UnityEngine
 			Engine.invokes.Add(new Engine.Pending { script = this, method = methodName, due = Time.time + time, repeat = repeatRate });
 		}
 
+		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.script == this && i.method == methodName);
+
 		public static void print(object message) => Debug.Log(message);
 	}
 

@@ -119,6 +119,12 @@ public class JobTests
 		Assert.True(Flag("ExitDialog", "Close") && Active("MainMenuButtons"));
 		scene.Wait(1.6f);
 		Assert.False(Active("ExitDialog"));
+		scene.Click("QuitButtonClicked");
+		scene.Click("NoButtonClicked");
+		scene.Wait(0.5f);
+		scene.Click("QuitButtonClicked");
+		scene.Wait(1.2f);
+		Assert.True(Active("ExitDialog"));
 		scene.Click("YesButtonClicked");
 		Assert.Contains("Application.Quit", output.ToString());
 	}
@@ -177,6 +183,18 @@ public class JobTests
 		Assert.True(Active("GameButtons") && Flag("PauseDialog", "Close"));
 		scene.Wait(0.6f);
 		Assert.False(Active("PauseDialog"));
+		scene.Click("PauseButtonClicked");
+		scene.Wait(0.3f);
+		scene.Click("ResumeButtonClicked");
+		scene.Wait(0.6f);
+		Assert.Equal(1, Time.timeScale);
+		scene.Click("PauseButtonClicked");
+		scene.Wait(0.8f);
+		scene.Click("ResumeButtonClicked");
+		scene.Wait(0.2f);
+		scene.Click("PauseButtonClicked");
+		scene.Wait(0.6f);
+		Assert.True(Active("PauseDialog"));
 		scene.Click("RestartButtonClicked");
 		Assert.Contains("Application.LoadLevel: 0", output.ToString());
 		scene.Click("HomeButtonClicked");
