@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GoogleMobileAds.Api;
-using UnityEngine.Advertisements;
 
 public class LevelSelectionScriptScroll : MonoBehaviour
 {
