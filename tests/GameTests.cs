@@ -11,12 +11,12 @@ using Xunit;
 // The engine's state (time, player prefs, the scene) is shared, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class GameTests
 {
 	readonly StringWriter output = new StringWriter();
 	Scene scene;
 
-	public JobTests()
+	public GameTests()
 	{
 		PlayerPrefs.DeleteAll();
 		Console.SetOut(output);
